@@ -95,6 +95,8 @@ namespace NordeTo.Droid.Activities
 						// close app
 						Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
 					}).Show();
+				// Without categories there is nothing to show: the dialog's Ok ends the app.
+				return;
 			}
 			finally
 			{
