@@ -1,5 +1,4 @@
-// Generated from the resources under Resources/ by aapt (its R.java), in Xamarin's form.
-
+// Made by aapt from the files under Resources/.
 namespace NordeTo.Droid
 {
     public partial class Resource

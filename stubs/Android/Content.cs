@@ -1,5 +1,5 @@
-// Stand-in for the parts of Mono.Android that the app uses beside its screens: contexts, intents,
-// resources, preferences, the network state, storage, the media store, sound and logging.
+// Stand-in for the rest of Mono.Android that the app uses: contexts, intents, resources,
+// preferences, the network state, storage, the media store, sound, logging and the web view.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -105,9 +105,7 @@ namespace Android.Content
         public int Delete(Net.Uri url, string where, string[] selectionArgs)
         {
             var column = where.Split('=')[0];
-            var keys = Device.MediaStore.Where(row => Equals(row.Value[column], selectionArgs[0])).Select(row => row.Key).ToList();
-            keys.ForEach(key => Device.MediaStore.Remove(key));
-            return keys.Count;
+            return Device.MediaStore.Where(row => Equals(row.Value[column], selectionArgs[0])).ToList().Count(row => Device.MediaStore.Remove(row.Key));
         }
 
         public Net.Uri Insert(Net.Uri url, ContentValues values)
@@ -139,6 +137,19 @@ namespace Android.Content
         }
 
         public void Apply() => File.WriteAllLines(_path, _values.Select(v => $"{v.Key}={v.Value}"));
+    }
+}
+
+namespace Android.Content.PM
+{
+    public enum LaunchMode
+    {
+        SingleTop = 1
+    }
+
+    public enum ScreenOrientation
+    {
+        Portrait = 1
     }
 }
 
@@ -353,4 +364,52 @@ namespace Android.Graphics
 namespace Java.IO
 {
     public record File(string AbsolutePath);
+}
+
+namespace Android.Webkit
+{
+    public class WebView : Views.View
+    {
+        public WebView(Content.Context context) : base(context) { }
+
+        public WebSettings Settings { get; } = new();
+        public string Url { get; private set; }
+
+        public void SetWebChromeClient(WebChromeClient client) { }
+
+        public void LoadUrl(string url)
+        {
+            Url = url;
+            Device.Show("page loaded: " + url);
+        }
+    }
+
+    public class WebSettings
+    {
+        public bool JavaScriptEnabled { get; set; }
+        public bool DomStorageEnabled { get; set; }
+        public bool BuiltInZoomControls { get; set; }
+        public bool DisplayZoomControls { get; set; }
+    }
+
+    public class WebChromeClient
+    {
+    }
+}
+
+namespace Android
+{
+    public static class Resource
+    {
+        public static class Id
+        {
+            public const int Home = 0x0102002c;
+        }
+
+        public static class Animation
+        {
+            public const int FadeIn = 0x010a0000;
+            public const int FadeOut = 0x010a0001;
+        }
+    }
 }

@@ -426,15 +426,8 @@ namespace Com.Nostra13.Universalimageloader.Core
 
         public async void DisplayImage(string uri, ImageView imageView)
         {
-            try
-            {
-                var image = await Client.GetByteArrayAsync(uri);
-                Device.Show($"image: {uri} ({image.Length} bytes)");
-            }
-            catch (HttpRequestException)
-            {
-                Device.Show("image failed: " + uri);
-            }
+            var image = await Client.GetByteArrayAsync(uri);
+            Device.Show($"image: {uri} ({image.Length} bytes)");
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Android.Views, Android.Widget and Android.Webkit of Mono.Android: views built from
-// the app's layout and menu XML, and the user's clicks on them.
+// Stand-in for Android.Views of Mono.Android: views and menus built from the app's layout and menu
+// XML, and the user's clicks on them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,366 +9,196 @@ using Android.Content;
 using Android.Graphics;
 using Android.Util;
 
-namespace Android.Views
+namespace Android.Views;
+
+public class View
 {
-    public class View
+    public View(Context context)
     {
-        public View(Context context)
+        Context = context;
+    }
+
+    public Context Context { get; }
+    public int Id { get; set; }
+    public ViewStates Visibility { get; set; }
+    public int MeasuredWidth { get; private set; }
+    public int MeasuredHeight { get; private set; }
+
+    public event EventHandler Click;
+
+    public bool PerformClick()
+    {
+        Click?.Invoke(this, EventArgs.Empty);
+        return Click != null;
+    }
+
+    public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
+
+    protected internal virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) => SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
+
+    protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
+    {
+        MeasuredWidth = measuredWidth;
+        MeasuredHeight = measuredHeight;
+    }
+
+    public void SetBackgroundColor(Color color) { }
+
+    public T FindViewById<T>(int id) where T : View => (T)Find(id);
+
+    internal virtual View Find(int id) => Id == id ? this : null;
+
+    public static class MeasureSpec
+    {
+        public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF;
+
+        public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
+    }
+}
+
+public class ViewGroup : View
+{
+    internal readonly List<View> Children = new();
+
+    public ViewGroup(Context context) : base(context) { }
+
+    public void AddView(View child) => Children.Add(child);
+
+    public void RemoveAllViews() => Children.Clear();
+
+    internal override View Find(int id) => base.Find(id) ?? Children.Select(c => c.Find(id)).FirstOrDefault(v => v != null);
+}
+
+public enum ViewStates
+{
+    Visible = 0,
+    Invisible = 4,
+    Gone = 8
+}
+
+public enum MeasureSpecMode
+{
+    Exactly = 1073741824
+}
+
+public enum GravityFlags
+{
+    Start = 8388611
+}
+
+public enum WindowFeatures
+{
+    NoTitle = 1
+}
+
+public enum WindowManagerFlags
+{
+    Fullscreen = 1024
+}
+
+public class Window
+{
+    public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { }
+}
+
+public interface IMenu
+{
+    void Clear();
+
+    IMenuItem Add(int groupId, int itemId, int order, string title);
+
+    bool PerformIdentifierAction(int id, int flags);
+}
+
+public interface IMenuItem
+{
+    int ItemId { get; }
+
+    string TitleFormatted { get; }
+}
+
+internal record MenuItem(int ItemId, string TitleFormatted) : IMenuItem;
+
+internal class Menu : List<IMenuItem>, IMenu
+{
+    private readonly Action<IMenuItem> _selected;
+
+    public Menu(Action<IMenuItem> selected)
+    {
+        _selected = selected;
+    }
+
+    public IMenuItem Add(int groupId, int itemId, int order, string title)
+    {
+        var item = new MenuItem(itemId, title);
+        Add(item);
+        return item;
+    }
+
+    public bool PerformIdentifierAction(int id, int flags)
+    {
+        _selected(this.First(i => i.ItemId == id));
+        return true;
+    }
+
+    public override string ToString() => string.Join(" | ", this.Select(i => i.TitleFormatted));
+}
+
+public class MenuInflater
+{
+    public void Inflate(int menuRes, IMenu menu)
+    {
+        foreach (var item in Device.Resources.Xml("menu", menuRes).Elements("item"))
         {
-            Context = context;
-        }
-
-        public Context Context { get; }
-        public int Id { get; set; }
-        public ViewStates Visibility { get; set; }
-        public int MeasuredWidth { get; private set; }
-        public int MeasuredHeight { get; private set; }
-
-        public event EventHandler Click;
-
-        public bool PerformClick()
-        {
-            Click?.Invoke(this, EventArgs.Empty);
-            return Click != null;
-        }
-
-        public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
-
-        protected internal virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) => SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
-
-        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
-        {
-            MeasuredWidth = measuredWidth;
-            MeasuredHeight = measuredHeight;
-        }
-
-        public void SetBackgroundColor(Color color) { }
-
-        public T FindViewById<T>(int id) where T : View => (T)Find(id);
-
-        internal virtual View Find(int id) => Id == id ? this : null;
-
-        public static class MeasureSpec
-        {
-            public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF;
-
-            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
-        }
-    }
-
-    public class ViewGroup : View
-    {
-        internal readonly List<View> Children = new();
-
-        public ViewGroup(Context context) : base(context) { }
-
-        public void AddView(View child) => Children.Add(child);
-
-        public void RemoveAllViews() => Children.Clear();
-
-        internal override View Find(int id) => base.Find(id) ?? Children.Select(c => c.Find(id)).FirstOrDefault(v => v != null);
-    }
-
-    public enum ViewStates
-    {
-        Visible = 0,
-        Invisible = 4,
-        Gone = 8
-    }
-
-    public enum MeasureSpecMode
-    {
-        Exactly = 1073741824
-    }
-
-    [Flags]
-    public enum GravityFlags
-    {
-        Start = 8388611
-    }
-
-    public enum WindowFeatures
-    {
-        NoTitle = 1
-    }
-
-    [Flags]
-    public enum WindowManagerFlags
-    {
-        Fullscreen = 1024
-    }
-
-    public class Window
-    {
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { }
-    }
-
-    public interface IMenu
-    {
-        void Clear();
-
-        IMenuItem Add(int groupId, int itemId, int order, string title);
-
-        bool PerformIdentifierAction(int id, int flags);
-    }
-
-    public interface IMenuItem
-    {
-        int ItemId { get; }
-
-        string TitleFormatted { get; }
-    }
-
-    internal record MenuItem(int ItemId, string TitleFormatted) : IMenuItem;
-
-    internal class Menu : List<IMenuItem>, IMenu
-    {
-        private readonly Action<IMenuItem> _selected;
-
-        public Menu(Action<IMenuItem> selected)
-        {
-            _selected = selected;
-        }
-
-        public IMenuItem Add(int groupId, int itemId, int order, string title)
-        {
-            var item = new MenuItem(itemId, title);
-            Add(item);
-            return item;
-        }
-
-        public bool PerformIdentifierAction(int id, int flags)
-        {
-            _selected(this.First(i => i.ItemId == id));
-            return true;
-        }
-
-        public override string ToString() => string.Join(" | ", this.Select(i => i.TitleFormatted));
-    }
-
-    public class MenuInflater
-    {
-        public void Inflate(int menuRes, IMenu menu)
-        {
-            foreach (var item in Device.Resources.Xml("menu", menuRes).Elements("item"))
-            {
-                menu.Add(0, Device.Resources.Id(LayoutInflater.Attribute(item, "id")), 0, Device.Resources.Text(LayoutInflater.Attribute(item, "title")));
-            }
-        }
-    }
-
-    public class LayoutInflater
-    {
-        private readonly Context _context;
-
-        public LayoutInflater(Context context)
-        {
-            _context = context;
-        }
-
-        public View Inflate(int resource, ViewGroup root, bool attachToRoot)
-        {
-            var view = Create(Device.Resources.Xml("layout", resource));
-            if (attachToRoot)
-            {
-                root.AddView(view);
-            }
-            return view;
-        }
-
-        internal static string Attribute(XElement element, string name) => (string)element.Attribute(XName.Get(name, "http://schemas.android.com/apk/res/android"));
-
-        private View Create(XElement element)
-        {
-            var name = string.Join(".", element.Name.LocalName.Split('.').Select(s => char.ToUpper(s[0]) + s[1..]));
-            var type = AppDomain.CurrentDomain.GetAssemblies()
-                .SelectMany(a => new[] { name, "Android.Widget." + name, "Android.Webkit." + name }.Select(a.GetType))
-                .First(t => t != null);
-            var view = (View)Activator.CreateInstance(type, _context);
-            if (Attribute(element, "id") is { } id)
-            {
-                view.Id = Device.Resources.Id(id);
-            }
-            if (Attribute(element, "text") is { } text && view is Widget.TextView textView)
-            {
-                textView.Text = Device.Resources.Text(text);
-            }
-            if (Attribute(element, "visibility") is { } visibility)
-            {
-                view.Visibility = Enum.Parse<ViewStates>(visibility, true);
-            }
-            foreach (var child in element.Elements())
-            {
-                ((ViewGroup)view).AddView(Create(child));
-            }
-            return view;
+            menu.Add(0, Device.Resources.Id(LayoutInflater.Attribute(item, "id")), 0, Device.Resources.Text(LayoutInflater.Attribute(item, "title")));
         }
     }
 }
 
-namespace Android.Widget
+public class LayoutInflater
 {
-    using Android.Views;
+    private readonly Context _context;
 
-    public class FrameLayout : ViewGroup
+    public LayoutInflater(Context context)
     {
-        public FrameLayout(Context context) : base(context) { }
-
-        public FrameLayout(Context context, IAttributeSet attrs) : base(context) { }
-
-        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context) { }
-
-        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context) { }
+        _context = context;
     }
 
-    public class LinearLayout : ViewGroup
+    public View Inflate(int resource, ViewGroup root, bool attachToRoot)
     {
-        public LinearLayout(Context context) : base(context) { }
-    }
-
-    public class TextView : View
-    {
-        public TextView(Context context) : base(context) { }
-
-        public string Text { get; set; }
-    }
-
-    public class Button : TextView
-    {
-        public Button(Context context) : base(context) { }
-    }
-
-    public class ImageView : View
-    {
-        public ImageView(Context context) : base(context) { }
-    }
-
-    public class AdapterView : ViewGroup
-    {
-        private BaseAdapter _adapter;
-
-        public AdapterView(Context context) : base(context) { }
-
-        public BaseAdapter Adapter
+        var view = Create(Device.Resources.Xml("layout", resource));
+        if (attachToRoot)
         {
-            get => _adapter;
-            set
-            {
-                _adapter = value;
-                _adapter.Changed = Refresh;
-                Refresh();
-            }
+            root.AddView(view);
         }
+        return view;
+    }
 
-        public event EventHandler<ItemClickEventArgs> ItemClick;
-        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
+    internal static string Attribute(XElement element, string name) => (string)element.Attribute(XName.Get(name, "http://schemas.android.com/apk/res/android"));
 
-        public void PerformItemClick(int position) => ItemClick?.Invoke(this, new ItemClickEventArgs { Position = position, View = Children[position] });
-
-        public void PerformItemLongClick(int position) => ItemLongClick?.Invoke(this, new ItemLongClickEventArgs { Position = position, View = Children[position] });
-
-        private void Refresh()
+    private View Create(XElement element)
+    {
+        var name = string.Join(".", element.Name.LocalName.Split('.').Select(s => char.ToUpper(s[0]) + s[1..]));
+        var type = AppDomain.CurrentDomain.GetAssemblies()
+            .SelectMany(a => new[] { name, "Android.Widget." + name, "Android.Webkit." + name }.Select(a.GetType))
+            .First(t => t != null);
+        var view = (View)Activator.CreateInstance(type, _context);
+        if (Attribute(element, "id") is { } id)
         {
-            RemoveAllViews();
-            for (var position = 0; position < _adapter.Count; position++)
-            {
-                AddView(_adapter.GetView(position, null, this));
-            }
+            view.Id = Device.Resources.Id(id);
         }
-
-        public class ItemClickEventArgs : EventArgs
+        if (Attribute(element, "text") is { } text && view is Widget.TextView textView)
         {
-            public int Position { get; init; }
-            public View View { get; init; }
+            textView.Text = Device.Resources.Text(text);
         }
-
-        public class ItemLongClickEventArgs : ItemClickEventArgs
+        if (Attribute(element, "visibility") is { } visibility)
         {
+            view.Visibility = Enum.Parse<ViewStates>(visibility, true);
         }
-    }
-
-    public class ListView : AdapterView
-    {
-        public ListView(Context context) : base(context) { }
-    }
-
-    public class GridView : AdapterView
-    {
-        public GridView(Context context) : base(context) { }
-    }
-
-    public abstract class BaseAdapter
-    {
-        internal Action Changed;
-
-        public abstract int Count { get; }
-
-        public abstract View GetView(int position, View convertView, ViewGroup parent);
-
-        public void NotifyDataSetChanged() => Changed?.Invoke();
-    }
-
-    public enum ToastLength
-    {
-        Short = 0
-    }
-
-    public class Toast
-    {
-        private string _text;
-
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new() { _text = text };
-
-        public void Show() => Device.Show("toast: " + _text);
-    }
-}
-
-namespace Android.Webkit
-{
-    using Android.Views;
-
-    public class WebView : View
-    {
-        public WebView(Context context) : base(context) { }
-
-        public WebSettings Settings { get; } = new();
-        public string Url { get; private set; }
-
-        public void SetWebChromeClient(WebChromeClient client) { }
-
-        public void LoadUrl(string url)
+        foreach (var child in element.Elements())
         {
-            Url = url;
-            Device.Show("page loaded: " + url);
+            ((ViewGroup)view).AddView(Create(child));
         }
-    }
-
-    public class WebSettings
-    {
-        public bool JavaScriptEnabled { get; set; }
-        public bool DomStorageEnabled { get; set; }
-        public bool BuiltInZoomControls { get; set; }
-        public bool DisplayZoomControls { get; set; }
-    }
-
-    public class WebChromeClient
-    {
-    }
-}
-
-namespace Android
-{
-    public static class Resource
-    {
-        public static class Id
-        {
-            public const int Home = 0x0102002c;
-        }
-
-        public static class Animation
-        {
-            public const int FadeIn = 0x010a0000;
-            public const int FadeOut = 0x010a0001;
-        }
+        return view;
     }
 }
