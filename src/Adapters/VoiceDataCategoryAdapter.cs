@@ -18,10 +18,7 @@ namespace NordeTo.Droid.Adapters
             _voiceDataCategory = voiceDataCategory;
         }
 
-        public override int Count
-        {
-            get { return _voiceDataCategory.Groups.Count; }
-        }
+        public override int Count => _voiceDataCategory.Groups.Count;
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {

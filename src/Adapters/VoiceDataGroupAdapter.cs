@@ -19,10 +19,7 @@ namespace NordeTo.Droid.Adapters
             _voiceDataGroup = voiceDataGroup;
         }
 
-        public override int Count
-        {
-            get { return _voiceDataGroup.Items.Count; }
-        }
+        public override int Count => _voiceDataGroup.Items.Count;
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {

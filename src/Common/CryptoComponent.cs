@@ -10,11 +10,9 @@ namespace NordeTo.Droid.Common
 
         public static byte[] Decrypt(byte[] data)
         {
-            using (var aes = Aes.Create())
-            {
-                aes.Key = Key;
-                return aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16));
-            }
+            using var aes = Aes.Create();
+            aes.Key = Key;
+            return aes.DecryptCbc(data.AsSpan(16), data.AsSpan(0, 16));
         }
     }
 }

@@ -98,10 +98,7 @@ public class AlertDialog : Dialog
         private readonly Context _context;
         private readonly AlertDialog _dialog = new();
 
-        public Builder(Context context)
-        {
-            _context = context;
-        }
+        public Builder(Context context) => _context = context;
 
         public Builder(Context context, int themeResId) : this(context) { }
 

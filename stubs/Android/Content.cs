@@ -36,15 +36,9 @@ namespace Android.Content
         public const string ExtraStream = "android.intent.extra.STREAM";
         private string _type;
 
-        public Intent(string action)
-        {
-            Action = action;
-        }
+        public Intent(string action) => Action = action;
 
-        public Intent(Context packageContext, Type type)
-        {
-            Component = type;
-        }
+        public Intent(Context packageContext, Type type) => Component = type;
 
         public string Action { get; set; }
         public Type Component { get; }
@@ -121,10 +115,7 @@ namespace Android.Content
         private readonly Dictionary<string, long> _values;
         private readonly string _path = Path.Combine(Directory.CreateDirectory(Device.Storage).FullName, "preferences");
 
-        internal SharedPreferences()
-        {
-            _values = File.Exists(_path) ? File.ReadAllLines(_path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => long.Parse(p[1])) : new();
-        }
+        internal SharedPreferences() => _values = File.Exists(_path) ? File.ReadAllLines(_path).Select(l => l.Split('=')).ToDictionary(p => p[0], p => long.Parse(p[1])) : new();
 
         public long GetLong(string key, long defValue) => _values.GetValueOrDefault(key, defValue);
 
@@ -196,10 +187,7 @@ namespace Android.Net
     {
         private readonly string _text;
 
-        private Uri(string text)
-        {
-            _text = text;
-        }
+        private Uri(string text) => _text = text;
 
         public static Uri Parse(string uriString) => new(uriString);
 

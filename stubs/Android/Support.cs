@@ -45,10 +45,7 @@ namespace Android.Support.V4.App
         private readonly Dictionary<int, Fragment> _shown = new();
         private readonly Stack<Action> _backStack = new();
 
-        internal FragmentManager(FragmentActivity activity)
-        {
-            _activity = activity;
-        }
+        internal FragmentManager(FragmentActivity activity) => _activity = activity;
 
         public int BackStackEntryCount => _backStack.Count;
 
@@ -101,10 +98,7 @@ namespace Android.Support.V4.App
         private Fragment _fragment;
         private bool _addToBackStack;
 
-        internal FragmentTransaction(FragmentManager manager)
-        {
-            _manager = manager;
-        }
+        internal FragmentTransaction(FragmentManager manager) => _manager = manager;
 
         public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
 
@@ -288,10 +282,7 @@ namespace Android.Support.Design.Widget
         {
             private readonly TabLayout _parent;
 
-            internal Tab(TabLayout parent)
-            {
-                _parent = parent;
-            }
+            internal Tab(TabLayout parent) => _parent = parent;
 
             public string Text { get; private set; }
             public int Position { get; internal set; }
@@ -371,10 +362,7 @@ namespace Xamarin.InAppBilling
     {
         public static readonly List<Purchase> Purchases = new();
 
-        public InAppBillingServiceConnection(Activity activity, string publicKey)
-        {
-            BillingHandler = new InAppBillingHandler(activity);
-        }
+        public InAppBillingServiceConnection(Activity activity, string publicKey) => BillingHandler = new InAppBillingHandler(activity);
 
         public InAppBillingHandler BillingHandler { get; }
 
@@ -390,10 +378,7 @@ namespace Xamarin.InAppBilling
     {
         private readonly Activity _activity;
 
-        internal InAppBillingHandler(Activity activity)
-        {
-            _activity = activity;
-        }
+        internal InAppBillingHandler(Activity activity) => _activity = activity;
 
         public event Action<int, Bundle> OnGetProductsError;
         public event Action<Bundle> OnInvalidOwnedItemsBundleReturned;

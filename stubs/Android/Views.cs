@@ -13,10 +13,7 @@ namespace Android.Views;
 
 public class View
 {
-    public View(Context context)
-    {
-        Context = context;
-    }
+    public View(Context context) => Context = context;
 
     public Context Context { get; }
     public int Id { get; set; }
@@ -123,10 +120,7 @@ internal class Menu : List<IMenuItem>, IMenu
 {
     private readonly Action<IMenuItem> _selected;
 
-    public Menu(Action<IMenuItem> selected)
-    {
-        _selected = selected;
-    }
+    public Menu(Action<IMenuItem> selected) => _selected = selected;
 
     public IMenuItem Add(int groupId, int itemId, int order, string title)
     {
@@ -159,10 +153,7 @@ public class LayoutInflater
 {
     private readonly Context _context;
 
-    public LayoutInflater(Context context)
-    {
-        _context = context;
-    }
+    public LayoutInflater(Context context) => _context = context;
 
     public View Inflate(int resource, ViewGroup root, bool attachToRoot)
     {

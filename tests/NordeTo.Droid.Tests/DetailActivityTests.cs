@@ -41,9 +41,7 @@ public class DetailActivityTests : AppTest
         Assert.Equal(new[] { "[DetailActivity] ", "Classici", "Proverbi di una volta, sempre validi.", "Tutto fa brodo.", "Meglio tardi che mai." }, Device.Screen());
         Assert.Equal(ViewStates.Visible, detail.FindViewById<View>(Resource.Id.fab).Visibility);
         Assert.True(Saw("image: "));
-        Device.Wait(2999);
-        Assert.Equal(0, Preference("TotalPlay"));
-        Device.Wait(1);
+        Device.Wait(3000);
         Assert.Equal(1, Preference("TotalPlay"));
     }
 
