@@ -42,8 +42,7 @@ namespace Android.Content
 
         public string Action { get; set; }
         public Type Component { get; }
-        public Net.Uri Data { get; private set; }
-        public string DataString => Data?.ToString();
+        public string DataString { get; private set; }
         public OS.Bundle Extras { get; } = new();
 
         public Intent PutExtra(string name, object value)
@@ -56,7 +55,7 @@ namespace Android.Content
 
         public Intent SetData(Net.Uri data)
         {
-            Data = data;
+            DataString = data.ToString();
             return this;
         }
 
