@@ -117,6 +117,7 @@ namespace NordeTo.Droid.Activities
 
             var progressDialog = new NordeToProgressDialog(this, string.Format("Download audio di '{0}'", _voiceDataGroup.Name), true);
             progressDialog.SetOnCancelListener(this);
+            cancelDownload = false;
             progressDialog.Show();
 
             var notifyManager = (NotificationManager)this.GetSystemService(Context.NotificationService);
@@ -130,9 +131,7 @@ namespace NordeTo.Droid.Activities
 
                     foreach (var voiceDataItem in _voiceDataGroup.Items)
                     {
-                        // The flag is cleared here so the next "download all" starts fresh. If
-                        // cancel arrives after the last clip has started, the flag stays set and
-                        // stops the next run at its first clip.
+                        // Each run clears the flag as it starts, so a late cancel can't stop the next run.
                         if (cancelDownload)
                         {
                             cancelDownload = false;
@@ -359,6 +358,8 @@ namespace NordeTo.Droid.Activities
                 popup.MenuInflater.Inflate(Resource.Menu.list_context_menu, popup.Menu);
                 popup.MenuItemClick += async(o, args) =>
                 {
+                try
+                {
                     switch (args.Item.ItemId)
                     {
                         // Only plain audio sharing reports a play count.
@@ -456,6 +457,18 @@ namespace NordeTo.Droid.Activities
                             }
                             break;
                     }
+                }
+                catch (Exception exc)
+                {
+                    Log.Debug("DEBUG", "MenuItemClick Exception - " + exc);
+
+                    new Android.App.AlertDialog.Builder(this)
+                         .SetIcon(Resource.Drawable.icon)
+                         .SetTitle(Resources.GetString(Resource.String.app_name))
+                         .SetMessage(Resources.GetString(Resource.String.message_alert_download))
+                         .SetPositiveButton("Ok", (s, a) => { })
+                         .Show();
+                }
                 };
 
                 popup.Show();
@@ -527,7 +540,7 @@ namespace NordeTo.Droid.Activities
 
         /// <summary>
         /// Decrypts a cached clip into a single file named "tmp" in the cache directory. Every call
-        /// overwrites that file and returns the same path.
+        /// replaces that file and returns the same path.
         /// </summary>
         private String DecryptAndSaveTempFile(String path)
         {
@@ -535,7 +548,9 @@ namespace NordeTo.Droid.Activities
             var decryptedBytes = CryptoComponent.Decrypt(data);
 
             string destinationPath = Path.Combine(this.CacheDir.AbsolutePath, "tmp");
-            File.WriteAllBytes(destinationPath, decryptedBytes);
+            // Written beside it and moved over it, so a clip still playing keeps its own file.
+            File.WriteAllBytes(destinationPath + ".new", decryptedBytes);
+            File.Move(destinationPath + ".new", destinationPath, true);
 
             return destinationPath;
         }

@@ -25,9 +25,10 @@ public class DetailActivityTests : AppTest
 
     private static void Play(Activity detail) => Device.Input(() => detail.FindViewById<ListView>(Resource.Id.list).PerformItemClick(0));
 
-    private static void LongPress(Activity detail, int menuItemId)
+    private static void LongPress(Activity detail, int menuItemId, Action meanwhile = null)
     {
         Device.Input(() => detail.FindViewById<ListView>(Resource.Id.list).PerformItemLongClick(0));
+        meanwhile?.Invoke();
         Tap(Device.Popup.Menu, menuItemId);
     }
 
@@ -107,7 +108,7 @@ public class DetailActivityTests : AppTest
     }
 
     [Fact]
-    public void SendingAClipSharesItFromMusicAndCountsAPlay_SendingItsImageSharesTheSocialImageFromPictures()
+    public void SendingAClipSharesItFromMusicAndCountsAPlay_SendingItsImageSharesTheSocialImageFromPictures_AFailedSendShowsTheAlert()
     {
         var detail = Open(false);
         var plays = PlayCount(FirstClassico);
@@ -121,6 +122,9 @@ public class DetailActivityTests : AppTest
         Assert.Equal(plays + 1, PlayCount(FirstClassico));
         Assert.Equal(Source("images/w.png"), File.ReadAllBytes(Path.Combine(Device.Storage, "Pictures", "nordeto.png")));
         Assert.Equal(2, Device.Intents.Count);
+
+        LongPress(detail, Resource.Id.sendItem, () => Directory.Delete(detail.CacheDir.AbsolutePath, true));
+        Assert.Contains(Text(Resource.String.message_alert_download), Device.Dialogs.Single().ToString());
     }
 
     [Fact]
