@@ -78,7 +78,7 @@ namespace NordeTo.Droid.Activities
             var voiceService = new NordeToService();
             _voiceDataGroup = await voiceService.GetGroupAsync(id);
 
-               _headerImageView = FindViewById<ImageView>(Resource.Id.headerImageView);
+            _headerImageView = FindViewById<ImageView>(Resource.Id.headerImageView);
             _headerTitle = FindViewById<TextView>(Resource.Id.headerTitle);
             _headerDescription = FindViewById<TextView>(Resource.Id.headerDescription);
             _list = FindViewById<ListView>(Resource.Id.list);
@@ -92,9 +92,7 @@ namespace NordeTo.Droid.Activities
 
             // Three seconds after the page opens, the play counter is advanced once, so opening a
             // group counts toward the fifth-play advert just like playing a clip.
-            Handler h = new Handler();
-            Action myAction = () => ShowAdIfRequired();
-            h.PostDelayed(myAction, 3000);
+            new Handler().PostDelayed(() => ShowAdIfRequired(), 3000);
         }
 
         private void RequestNewInterstitial()
@@ -125,47 +123,44 @@ namespace NordeTo.Droid.Activities
 
             try
             {
+                int count = _voiceDataGroup.Items.Count;
+                int currentItem = 0;
+
+                foreach (var voiceDataItem in _voiceDataGroup.Items)
                 {
-                    int count = _voiceDataGroup.Items.Count;
-                    int currentItem = 0;
-
-                    foreach (var voiceDataItem in _voiceDataGroup.Items)
+                    // Each run clears the flag as it starts, so a late cancel can't stop the next run.
+                    if (cancelDownload)
                     {
-                        // Each run clears the flag as it starts, so a late cancel can't stop the next run.
-                        if (cancelDownload)
-                        {
-                            cancelDownload = false;
-                            break;
-                        }
-
-                        currentItem++;
-
-                        // This is integer division, so the rounding has nothing left to round. For
-                        // example, clip 3 of 7 gives 300 / 7 = 42. An empty group never enters the
-                        // loop, so count is never zero here.
-                        int value = (int)Math.Round((double)(currentItem * 100 / count));
-
-                        var message = string.Format(this.Resources.GetString(Resource.String.message_loading), voiceDataItem.Name);
-
-                        builder.SetContentTitle(this.Resources.GetString(Resource.String.app_name))
-                                               .SetContentText(message)
-                                               .SetContentInfo(_voiceDataGroup.Name)
-                                               .SetProgress(100, value, false)
-                                               .SetSmallIcon(Resource.Drawable.icon);
-                        // Every update reuses id 1, so the same notification is replaced rather
-                        // than stacked.
-                        notifyManager.Notify(1, builder.Build());
-
-                        progressDialog.UpdateMessage(message);
-
-                        var archivePath = await FileDownloader.Download(voiceDataItem.AudioUrl, true);
+                        cancelDownload = false;
+                        break;
                     }
 
-                    // The button is hidden only when every clip is found on disk, so a cancelled
-                    // or partial run leaves it visible.
-                    notifyManager.Cancel(1);
-                    RefreshFloatingButtonVisibility();
+                    currentItem++;
+
+                    // This is integer division: for example, clip 3 of 7 gives 300 / 7 = 42. An
+                    // empty group never enters the loop, so count is never zero here.
+                    int value = currentItem * 100 / count;
+
+                    var message = string.Format(this.Resources.GetString(Resource.String.message_loading), voiceDataItem.Name);
+
+                    builder.SetContentTitle(this.Resources.GetString(Resource.String.app_name))
+                                           .SetContentText(message)
+                                           .SetContentInfo(_voiceDataGroup.Name)
+                                           .SetProgress(100, value, false)
+                                           .SetSmallIcon(Resource.Drawable.icon);
+                    // Every update reuses id 1, so the same notification is replaced rather
+                    // than stacked.
+                    notifyManager.Notify(1, builder.Build());
+
+                    progressDialog.UpdateMessage(message);
+
+                    await FileDownloader.Download(voiceDataItem.AudioUrl, true);
                 }
+
+                // The button is hidden only when every clip is found on disk, so a cancelled
+                // or partial run leaves it visible.
+                notifyManager.Cancel(1);
+                RefreshFloatingButtonVisibility();
             }
             catch (Exception exc)
             {
@@ -326,9 +321,8 @@ namespace NordeTo.Droid.Activities
                 {
                     totalPlays = totalPlays - 1;
 
-                    var editor1 = prefs.Edit();
-                    editor1.PutLong("TotalPlay", totalPlays);
-                    editor1.Apply();
+                    editor.PutLong("TotalPlay", totalPlays);
+                    editor.Apply();
                 }
             }
         }
@@ -499,7 +493,7 @@ namespace NordeTo.Droid.Activities
         {
 
             string destinationDir = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryRingtones).AbsolutePath;
-            string prefix = $"NordeTo{ringtoneType}{""}";
+            string prefix = $"NordeTo{ringtoneType}";
             string fileName = $"{prefix}.mp3";
             String tmpPath = Path.Combine(destinationDir, fileName);
 
