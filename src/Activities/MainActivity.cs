@@ -90,7 +90,7 @@ namespace NordeTo.Droid.Activities
 					.SetIcon(Resource.Drawable.icon_rosso)
 					.SetTitle(this.Resources.GetString(Resource.String.error_title))
 					.SetMessage(Resource.String.progress_message_error)
-					.SetPositiveButton("Ok", (args, sender) =>
+					.SetPositiveButton("Ok", (sender, args) =>
 					{
 						// close app
 						Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
@@ -214,14 +214,14 @@ namespace NordeTo.Droid.Activities
 					.SetTitle(Resource.String.error_title)
 					.SetMessage(Resource.String.support_message)
 					.SetIcon(Resource.Drawable.icon_rosso)
-					.SetPositiveButton(Resource.String.support_yes, (args, sender) =>
+					.SetPositiveButton(Resource.String.support_yes, (sender, args) =>
 					{
 						VoteApp();
 					})
-					.SetNeutralButton(Resource.String.support_later, (args, sender) =>
+					.SetNeutralButton(Resource.String.support_later, (sender, args) =>
 					{
 					})
-					.SetNegativeButton(Resource.String.support_already, (args, sender) =>
+					.SetNegativeButton(Resource.String.support_already, (sender, args) =>
 					{
 						ShareApp();
 					}).Show();
@@ -329,9 +329,8 @@ namespace NordeTo.Droid.Activities
 
 			Log.Debug("DEBUG", String.Format("ListItemClicked On - {0}", voiceDataCategory.Name));
 
-			Guid category = voiceDataCategory.Id;
 			var arguments = new Bundle();
-			arguments.PutString(CategoryFragment.ExtraParamId, category.ToString());
+			arguments.PutString(CategoryFragment.ExtraParamId, voiceDataCategory.Id.ToString());
 			var fragment = new CategoryFragment
 			{
 				Arguments = arguments
