@@ -13,7 +13,7 @@ using Xunit;
 
 namespace NordeTo.Droid.Tests;
 
-/// <summary>The group page's jobs, on DetailActivity started with its two extras.</summary>
+/// <summary>The group page, on DetailActivity started with its two extras.</summary>
 public class DetailActivityTests : AppTest
 {
     private static DetailActivity Open(bool purchased)

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace NordeTo.Droid.Tests;
 
-/// <summary>The main screen's jobs, from the launcher's start.</summary>
+/// <summary>The main screen, from the launcher's start.</summary>
 public class MainActivityTests : AppTest
 {
     private const string GroupLink = "http://api.voice-board.example/v1/Public/Groups/Details/";

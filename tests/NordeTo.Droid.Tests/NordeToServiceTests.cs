@@ -5,7 +5,7 @@ using Xunit;
 
 namespace NordeTo.Droid.Tests;
 
-/// <summary>NordeToService against the API stand-in; the app's jobs take its other calls.</summary>
+/// <summary>NordeToService against the API stand-in; the activity tests take its other calls.</summary>
 public class NordeToServiceTests : AppTest
 {
     [Fact]
