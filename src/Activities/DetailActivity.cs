@@ -75,8 +75,7 @@ namespace NordeTo.Droid.Activities
 
             _isPurchased = bool.Parse(Intent.GetStringExtra(IS_PURCHASED_ID));
 
-            var voiceService = new NordeToService();
-            _voiceDataGroup = await voiceService.GetGroupAsync(id);
+            _voiceDataGroup = await new NordeToService().GetGroupAsync(id);
 
             _headerImageView = FindViewById<ImageView>(Resource.Id.headerImageView);
             _headerTitle = FindViewById<TextView>(Resource.Id.headerTitle);
