@@ -114,6 +114,7 @@ namespace NordeTo.Droid.Activities
 
             var progressDialog = new NordeToProgressDialog(this, string.Format("Download audio di '{0}'", _voiceDataGroup.Name), true);
             progressDialog.SetOnCancelListener(this);
+            // Cleared as each run starts, so a cancel that came after the last clip can't stop this run.
             cancelDownload = false;
             progressDialog.Show();
 
@@ -127,7 +128,6 @@ namespace NordeTo.Droid.Activities
 
                 foreach (var voiceDataItem in _voiceDataGroup.Items)
                 {
-                    // Each run clears the flag as it starts, so a late cancel can't stop the next run.
                     if (cancelDownload)
                     {
                         cancelDownload = false;
