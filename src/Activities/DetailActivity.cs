@@ -351,117 +351,117 @@ namespace NordeTo.Droid.Activities
                 popup.MenuInflater.Inflate(Resource.Menu.list_context_menu, popup.Menu);
                 popup.MenuItemClick += async(o, args) =>
                 {
-                try
-                {
-                    switch (args.Item.ItemId)
+                    try
                     {
-                        // Only plain audio sharing reports a play count.
-                        case Resource.Id.sendItem:
-                            GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio Share '{0}'", voiceDataItem.Name));
+                        switch (args.Item.ItemId)
+                        {
+                            // Only plain audio sharing reports a play count.
+                            case Resource.Id.sendItem:
+                                GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio Share '{0}'", voiceDataItem.Name));
 
-                            ShareAudio(decryptedPath);
+                                ShareAudio(decryptedPath);
 
-                            await new NordeToService().SaveCount(voiceDataItem.Id);
-                            break;
-                        case Resource.Id.sendImageItem:
-                            GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio Image Share '{0}'", voiceDataItem.Name));
+                                await new NordeToService().SaveCount(voiceDataItem.Id);
+                                break;
+                            case Resource.Id.sendImageItem:
+                                GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio Image Share '{0}'", voiceDataItem.Name));
 
-                            var progressDialogSocial = new NordeToProgressDialog(this,
-                                                                string.Format(Resources.GetString(Resource.String.message_social_wait), voiceDataItem.Name),
-                                                                false);
-                            try
-                            {
-                                progressDialogSocial.Show();
-                                var imagePath = await new NordeToService().GetSocialImage(voiceDataItem.Id);
-
-                                ShareImage(imagePath);
-                            }
-                            finally
-                            {
-                                progressDialogSocial.Dismiss();
-                            }
-
-                            break;
-                        case Resource.Id.setasRingtone:
-                            {
-                                // The three sound options show the premium alert instead of acting
-                                // when the user has not paid.
-                                if (!_isPurchased)
+                                var progressDialogSocial = new NordeToProgressDialog(this,
+                                                                    string.Format(Resources.GetString(Resource.String.message_social_wait), voiceDataItem.Name),
+                                                                    false);
+                                try
                                 {
-                                    new Android.App.AlertDialog.Builder(this)
-                                      .SetIcon(Resource.Drawable.icon)
-                                      .SetTitle(Resources.GetString(Resource.String.app_name))
-                                      .SetMessage(Resources.GetString(Resource.String.message_alert_premium))
-                                      .SetPositiveButton("Ok", (s, a) => { })
-                                      .Show();
+                                    progressDialogSocial.Show();
+                                    var imagePath = await new NordeToService().GetSocialImage(voiceDataItem.Id);
+
+                                    ShareImage(imagePath);
                                 }
-                                else
+                                finally
                                 {
-                                    GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio Ringtone '{0}'", voiceDataItem.Name));
-
-                                    SetRingtone(RingtoneType.Ringtone, decryptedPath);
-
-                                    Toast.MakeText(this, Resources.GetString(Resource.String.message_alert_ringtone), ToastLength.Short).Show();
+                                    progressDialogSocial.Dismiss();
                                 }
-                            }
-                            break;
-                        case Resource.Id.setasNotification:
-                            {
-                                if (!_isPurchased)
+
+                                break;
+                            case Resource.Id.setasRingtone:
                                 {
-                                    new Android.App.AlertDialog.Builder(this)
-                                      .SetIcon(Resource.Drawable.icon)
-                                      .SetTitle(Resources.GetString(Resource.String.app_name))
-                                      .SetMessage(Resources.GetString(Resource.String.message_alert_premium))
-                                      .SetPositiveButton("Ok", (s, a) => { })
-                                      .Show();
+                                    // The three sound options show the premium alert instead of acting
+                                    // when the user has not paid.
+                                    if (!_isPurchased)
+                                    {
+                                        new Android.App.AlertDialog.Builder(this)
+                                          .SetIcon(Resource.Drawable.icon)
+                                          .SetTitle(Resources.GetString(Resource.String.app_name))
+                                          .SetMessage(Resources.GetString(Resource.String.message_alert_premium))
+                                          .SetPositiveButton("Ok", (s, a) => { })
+                                          .Show();
+                                    }
+                                    else
+                                    {
+                                        GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio Ringtone '{0}'", voiceDataItem.Name));
+
+                                        SetRingtone(RingtoneType.Ringtone, decryptedPath);
+
+                                        Toast.MakeText(this, Resources.GetString(Resource.String.message_alert_ringtone), ToastLength.Short).Show();
+                                    }
                                 }
-                                else
+                                break;
+                            case Resource.Id.setasNotification:
                                 {
-                                    // This is reported under the same event name as the ringtone
-                                    // option.
-                                    GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio Ringtone '{0}'", voiceDataItem.Name));
+                                    if (!_isPurchased)
+                                    {
+                                        new Android.App.AlertDialog.Builder(this)
+                                          .SetIcon(Resource.Drawable.icon)
+                                          .SetTitle(Resources.GetString(Resource.String.app_name))
+                                          .SetMessage(Resources.GetString(Resource.String.message_alert_premium))
+                                          .SetPositiveButton("Ok", (s, a) => { })
+                                          .Show();
+                                    }
+                                    else
+                                    {
+                                        // This is reported under the same event name as the ringtone
+                                        // option.
+                                        GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio Ringtone '{0}'", voiceDataItem.Name));
 
-                                    SetRingtone(RingtoneType.Notification, decryptedPath);
+                                        SetRingtone(RingtoneType.Notification, decryptedPath);
 
-                                    Toast.MakeText(this, Resources.GetString(Resource.String.message_alert_notification), ToastLength.Short).Show();
+                                        Toast.MakeText(this, Resources.GetString(Resource.String.message_alert_notification), ToastLength.Short).Show();
+                                    }
                                 }
-                            }
-                            break;
-                        case Resource.Id.setasAlarm:
-                            {
-                                if (!_isPurchased)
+                                break;
+                            case Resource.Id.setasAlarm:
                                 {
-                                    new Android.App.AlertDialog.Builder(this)
-                                      .SetIcon(Resource.Drawable.icon)
-                                      .SetTitle(Resources.GetString(Resource.String.app_name))
-                                      .SetMessage(Resources.GetString(Resource.String.message_alert_premium))
-                                      .SetPositiveButton("Ok", (s, a) => { })
-                                      .Show();
-                                }
-                                else
-                                {
-                                    GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio WakeUp '{0}'", voiceDataItem.Name));
+                                    if (!_isPurchased)
+                                    {
+                                        new Android.App.AlertDialog.Builder(this)
+                                          .SetIcon(Resource.Drawable.icon)
+                                          .SetTitle(Resources.GetString(Resource.String.app_name))
+                                          .SetMessage(Resources.GetString(Resource.String.message_alert_premium))
+                                          .SetPositiveButton("Ok", (s, a) => { })
+                                          .Show();
+                                    }
+                                    else
+                                    {
+                                        GAService.GetGASInstance().Track_App_Event("Android", string.Format("Audio WakeUp '{0}'", voiceDataItem.Name));
 
-                                    SetRingtone(RingtoneType.Alarm, decryptedPath);
+                                        SetRingtone(RingtoneType.Alarm, decryptedPath);
 
-                                    Toast.MakeText(this, Resources.GetString(Resource.String.message_alert_alarm), ToastLength.Short).Show();
+                                        Toast.MakeText(this, Resources.GetString(Resource.String.message_alert_alarm), ToastLength.Short).Show();
+                                    }
                                 }
-                            }
-                            break;
+                                break;
+                        }
                     }
-                }
-                catch (Exception exc)
-                {
-                    Log.Debug("DEBUG", "MenuItemClick Exception - " + exc);
+                    catch (Exception exc)
+                    {
+                        Log.Debug("DEBUG", "MenuItemClick Exception - " + exc);
 
-                    new Android.App.AlertDialog.Builder(this)
-                         .SetIcon(Resource.Drawable.icon)
-                         .SetTitle(Resources.GetString(Resource.String.app_name))
-                         .SetMessage(Resources.GetString(Resource.String.message_alert_download))
-                         .SetPositiveButton("Ok", (s, a) => { })
-                         .Show();
-                }
+                        new Android.App.AlertDialog.Builder(this)
+                             .SetIcon(Resource.Drawable.icon)
+                             .SetTitle(Resources.GetString(Resource.String.app_name))
+                             .SetMessage(Resources.GetString(Resource.String.message_alert_download))
+                             .SetPositiveButton("Ok", (s, a) => { })
+                             .Show();
+                    }
                 };
 
                 popup.Show();
